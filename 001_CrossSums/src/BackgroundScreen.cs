@@ -95,7 +95,7 @@ namespace CrossSums
                 BackgroundColor = data.BackgroundColor;
             }
 
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(blendState: BlendState.Opaque);
             
             bool renderBackground = true;
             renderBackground = TextureManager.GetTexture(this.BackgroundTexture).ReadyToRender;

@@ -747,7 +747,7 @@ namespace CrossSums
                 }
                 else
                 {
-                    menuEntry.Draw(FontManager.GetFont("Colors"), position, isSelected, gameTime, menuTextColor, Color.TransparentBlack);
+                    menuEntry.Draw(FontManager.GetFont("Colors"), position, isSelected, gameTime, menuTextColor, Color.Transparent);
                 }
 
                 position.Y += menuEntry.GetHeight(this) * .85f;
@@ -921,7 +921,7 @@ namespace CrossSums
                 Vector2 restoreStrSize = FontManager.GetFont("MenuFont").MeasureString(Resources.RestoreDefaults);
                 Vector2 restoreStr = restoreForce + new Vector2(faceSize.X, faceSize.Y / 2 - restoreStrSize.Y / 2);
 
-                Color faceColor = new Color(255, 255, 255, TransitionAlpha);
+                Color faceColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
                 spriteBatch.DrawString(FontManager.GetFont("ControllerSpriteFont"), ControllerFont.B, startPos, faceColor, 0, Vector2.Zero, .75f, SpriteEffects.None, 0);
                 spriteBatch.DrawString(FontManager.GetFont("MenuFont"), Resources.ReturnToOptionsScreen, txtPos, menuSelectionColor);

@@ -83,7 +83,7 @@ namespace CrossSums
 
             Vector2 textPosition = buttonPosition + new Vector2(-measure.X, (buttonSize.Y / 2.0f) - (measure.Y / 2.0f));
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin();
             spriteBatch.DrawString(buttonFont, ControllerFont.B, buttonPosition, color, 0.0f, Vector2.Zero, 0.75f, SpriteEffects.None, 0.0f);

@@ -76,6 +76,8 @@ namespace CrossSums
 			screenManager.AddScreen(new BackgroundScreen(), null);
 			screenManager.AddScreen(new StartScreen(), null);
 
+			SignedInGamer.SignedOut += SignedInGamer_SignedOut;
+
 			NetworkSession.InviteAccepted += new EventHandler<InviteAcceptedEventArgs>((sender, e) =>
 			{
 				NetworkSessionComponent.InviteAccepted(screenManager, e);
@@ -163,9 +165,9 @@ namespace CrossSums
 		/// </summary>
 		/// <param name="sender">The object that triggered the overridden event.</param>
 		/// <param name="args">The sender's corresponding arguments.</param>
-		protected override void OnExiting(object sender, EventArgs args)
+		protected override void OnExiting(object sender, ExitingEventArgs args)
 		{
-			DeviceManager.Save();
+			DeviceManager?.Save();
 			base.OnExiting(sender, args);
 		}
 

@@ -14,21 +14,11 @@ namespace CrossSums
     using Microsoft.Xna.Framework.Net;
     using Microsoft.Xna.Framework.Storage;
 
-    using GenericManagers;
-    using Puzzles;
-    using Puzzles.Managers;
-    using Puzzles.Solver;
-    using Puzzles.Enums;
-    using Engine;
-    using Engine.Screens;
     using Engine.Components;
-    using Engine.Sprites;
     using Engine.Interfaces;
     using Engine.Textures;
-    using Engine.Text;
+    using Texture = Engine.Textures.Texture;
     using Engine.Extensions;
-    using Engine.Physics;
-    using Engine.Serialization;
 
     #endregion
 
@@ -220,7 +210,7 @@ namespace CrossSums
             Vector2 controlPosition4 = new Vector2(viewport.TitleSafeArea.Right - controllerSize.X, viewport.TitleSafeArea.Bottom - controllerSize.Y);
 
             // Fade the popup background nicely
-            Color faded = new Color(255, 255, 255, TransitionAlpha);
+            Color faded = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin();
 

@@ -9,6 +9,7 @@ using Engine.Components;
 using Engine.Interfaces;
 using Engine.Managers;
 using Engine.Textures;
+using Texture = Engine.Textures.Texture;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
@@ -115,12 +116,12 @@ namespace CrossSums
 				Thread.Sleep(100);
 			}
 
-			DeviceManager deviceManager = (ScreenManager.Game as CrossSumsGame).DeviceManager;
+			StorageDeviceManager deviceManager = (ScreenManager.Game as CrossSumsGame).DeviceManager;
 
 			// Get session properties
 			SessionProperties sessionProperties = new SessionProperties(ref networkSession);
 
-			if (sessionProperties.GameType == GameTypes.Beginning)
+			if (sessionProperties.GameType == GameTypes.NewGame)
 			{
 				_Solution = GetSolution(sessionProperties.Rating, sessionProperties.Width, sessionProperties.Height);
 
@@ -650,7 +651,7 @@ namespace CrossSums
 				Vector2 menuControllerOffset = new Vector2(viewport.TitleSafeArea.Right - controllerOffset.X, viewport.TitleSafeArea.Bottom - controllerOffset.Y);
 				Color diagnosticColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
-				_DPadTimer += gameTime.ElapsedRealTime;
+				_DPadTimer += gameTime.ElapsedGameTime;
 
 				if (_SelectionMode == SelectionModes.Hovered)
 				{

@@ -337,7 +337,7 @@ namespace CrossSums
             Vector2 selectLocation = hintLocationABBox + new Vector2(hintLocationBBox.X, (hintLocationBBox.Y / 2) - (textLocationAB.Y / 2));
 
             // Glyphs are drawn in white that fades with the transition, not in the option colours.
-            Color locationColor = new Color(255, 255, 255, TransitionAlpha);
+            Color locationColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin();
             // Hints are drawn only while IsActive is true.

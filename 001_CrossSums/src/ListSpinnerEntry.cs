@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Engine.Screens;
 using Engine.Extensions;
 using Engine.Managers;
 

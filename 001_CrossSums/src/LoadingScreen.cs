@@ -8,13 +8,13 @@
  * the centre.
  */
 #region Using Statements
-using Memory;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 using Engine.Interfaces;
 using Engine.Textures;
+using Texture = Engine.Textures.Texture;
 using System.Collections.Generic;
 using System;
 using Storage;

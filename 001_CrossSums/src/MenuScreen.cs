@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using Engine.Components;
-using Engine.Screens;
 using Storage;
 
 namespace CrossSums
@@ -309,7 +308,7 @@ namespace CrossSums
                 }
                 else
                 {
-                    menuEntry.Draw(FontManager.GetFont("MenuFont"), position, isSelected, gameTime, color, Color.TransparentBlack);
+                    menuEntry.Draw(FontManager.GetFont("MenuFont"), position, isSelected, gameTime, color, Color.Transparent);
                 }
 
                 position.Y += menuEntry.GetHeight(this);

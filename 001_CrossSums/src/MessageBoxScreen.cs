@@ -14,21 +14,11 @@ namespace CrossSums
     using Microsoft.Xna.Framework.Net;
     using Microsoft.Xna.Framework.Storage;
 
-    using GenericManagers;
-    using Puzzles;
-    using Puzzles.Managers;
-    using Puzzles.Solver;
-    using Puzzles.Enums;
-    using Engine;
-    using Engine.Screens;
     using Engine.Components;
-    using Engine.Sprites;
     using Engine.Interfaces;
     using Engine.Textures;
-    using Engine.Text;
+    using Texture = Engine.Textures.Texture;
     using Engine.Extensions;
-    using Engine.Physics;
-    using Engine.Serialization;
 
     #endregion
 
@@ -240,7 +230,7 @@ namespace CrossSums
             Vector2 controlPosition2 = new Vector2(viewport.Width - viewport.Width / 10 - controllerSize.X, viewport.Height - viewport.Height / 10 - controllerSize.Y);
 
             // Fade the popup background nicely
-            Color faded = new Color(255, 255, 255, TransitionAlpha);
+            Color faded = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin();
 

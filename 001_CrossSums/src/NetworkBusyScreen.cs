@@ -1,6 +1,5 @@
 using System;
 using Engine.Components;
-using Engine.Screens;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

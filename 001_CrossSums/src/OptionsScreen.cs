@@ -107,7 +107,7 @@ namespace CrossSums
             Vector2 controllerPosition = new Vector2((viewport.Width - (viewport.Width / 10)) - controllerStringSize.X, (viewport.Height - viewport.Height / 10) - controllerStringSize.Y);
             Vector2 menuStringSize = menuFont.MeasureString(Resources.BackToMainMenu);
             Vector2 menuStringPosition = controllerPosition + new Vector2(-menuStringSize.X, controllerStringSize.Y / 2 - menuStringSize.Y / 2);
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
             spriteBatch.Begin();
             if (IsActive) {
                 spriteBatch.DrawString(font, ControllerFont.B, controllerPosition, color, 0f, Vector2.Zero, .75f, SpriteEffects.None, 0f);

@@ -9,7 +9,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Engine.Screens;
 using Engine.Extensions;
 using Engine.Managers;
 

@@ -14,9 +14,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 using System;
 using System.Reflection;
-using Memory;
 using Storage;
-using EXCEPTION;
 using Engine.Extensions;
 #endregion
 
@@ -311,7 +309,7 @@ namespace CrossSums
                 {
                     // Unselected entries get no highlight box, because the background argument is
                     // transparent black.
-                    menuEntry.Draw(FontManager.GetFont("MenuFont"), startPosition, isSelected, gameTime, menuEntryColor, Color.TransparentBlack);
+                    menuEntry.Draw(FontManager.GetFont("MenuFont"), startPosition, isSelected, gameTime, menuEntryColor, Color.Transparent);
                 }
 
                 // Advancing Y by the entry's height stacks any further entries downward from the

@@ -5,6 +5,8 @@ namespace Storage {
         None,
         Prompt,
         Force,
+        Refresh,
+        Shutdown,
     }
 
     /// <summary>Enumerator to select how many storage devices there are. Use the out of number.</summary>
@@ -14,5 +16,7 @@ namespace Storage {
         Three = 3
         ,Four = 4
         ,Five = 5
+        ,LeastUsed
+        ,Player
     }
 }

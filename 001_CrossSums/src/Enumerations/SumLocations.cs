@@ -36,6 +36,26 @@ namespace CrossSums.Enumerations
 		/// <summary>
 		/// All the sums are visible.
 		/// </summary>
-		All = Above | Below | Left | Right
+		All = Above | Below | Left | Right,
+
+		/// <summary>
+		/// The sum above can't be shown.
+		/// </summary>
+		InvalidAbove = 16,
+
+		/// <summary>
+		/// The sum below can't be shown.
+		/// </summary>
+		InvalidBelow = 32,
+
+		/// <summary>
+		/// The sum to the left can't be shown.
+		/// </summary>
+		InvalidLeft = 64,
+
+		/// <summary>
+		/// The sum to the right can't be shown.
+		/// </summary>
+		InvalidRight = 128
 	}
 }
