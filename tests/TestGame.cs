@@ -20,6 +20,7 @@ namespace CrossSums.Tests
     {
         static readonly MethodInfo SetKeys = typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
         static readonly FieldInfo ShouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly MethodInfo RunQueuedGraphicsWork = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
         static readonly TimeSpan Step = TimeSpan.FromSeconds(1.0 / 30);
 
         TimeSpan total;
@@ -59,6 +60,8 @@ namespace CrossSums.Tests
         public void Frame()
         {
             total += Step;
+            // The platform's loop runs the graphics work that loading threads hand to this thread.
+            RunQueuedGraphicsWork.Invoke(null, null);
             GameTime gameTime = new GameTime(total, Step);
             Update(gameTime);
             Draw(gameTime);
@@ -93,7 +96,8 @@ namespace CrossSums.Tests
             DateTime deadline = DateTime.Now.AddSeconds(30);
             while (!condition())
             {
-                Assert.True(DateTime.Now < deadline, "timed out waiting for " + what);
+                Assert.True(DateTime.Now < deadline, "timed out waiting for " + what + "; screens: " +
+                    string.Join(", ", ScreenManager.GetScreens().Select(s => s.GetType().Name + " " + s.ScreenState)));
                 Frame();
                 Thread.Sleep(2);
             }
