@@ -27,6 +27,7 @@ namespace CrossSums.Tests
                 grid = game.SaveGame.Data.Grid;
                 game.PlayerOptions.Data.BackgroundColorName = "Olive";
                 game.PlayerOptions.Data.BackgroundColor = Color.Olive;
+                game.PlayerOptions.Data.BackgroundTexture = "Halftone";
                 game.Exit();
                 game.FinishExit();
             }
@@ -40,6 +41,7 @@ namespace CrossSums.Tests
             {
                 MainMenuScreen menu = game.ToMainMenu();
                 Assert.Equal(Color.Olive, game.PlayerOptions.Data.BackgroundColor);
+                Assert.True(game.TextureManager.GetTexture("Halftone").ReadyToRender);
                 Assert.Equal(grid, game.SaveGame.Data.Grid);
                 Assert.Contains("2", grid);
                 Assert.Contains("Continue Game", TestGame.Entries(menu));

@@ -98,6 +98,8 @@ namespace CrossSums
             spriteBatch.Begin(blendState: BlendState.Opaque);
             
             bool renderBackground = true;
+            if (TextureManager.GetTexture(this.BackgroundTexture) == null)
+                TextureManager.AddTexture(new Engine.Textures.Texture(ScreenManager.Game, this.BackgroundTexture), this.BackgroundTexture);
             renderBackground = TextureManager.GetTexture(this.BackgroundTexture).ReadyToRender;
             if (renderBackground)
             {
