@@ -120,8 +120,7 @@ namespace CrossSums.Tests
                 game.WaitFor<GameplaySetupScreen>();
 
                 game.Press(Keys.Enter);
-                MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                Assert.StartsWith("A previously saved game exists.", TestGame.Field<string>(box, "message"));
+                Assert.StartsWith("A previously saved game exists.", game.WaitForMessage<MessageBoxScreen>());
                 game.Press(Keys.Escape);
                 game.WaitFor<GameplaySetupScreen>();
                 Assert.Equal(77, game.SaveGame.Data.SolutionID);
@@ -204,8 +203,7 @@ namespace CrossSums.Tests
                 for (int digit = 0; digit < solution.Grid[cursor] - '0'; digit++)
                     game.Press(Keys.Up);
 
-                MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("Puzzle Completed!", TestGame.Field<string>(box, "message"));
+                Assert.Equal("Puzzle Completed!", game.WaitForMessage<MessageBoxScreen>());
                 game.Press(Keys.Enter);
                 MainMenuScreen menu = game.WaitFor<MainMenuScreen>();
                 Assert.Equal(0, game.SaveGame.Data.SolutionID);
@@ -224,8 +222,7 @@ namespace CrossSums.Tests
                 game.WaitFor<GameplaySetupScreen>();
                 game.Press(Keys.Enter);
 
-                NetworkErrorScreen error = game.WaitFor<NetworkErrorScreen>();
-                Assert.Equal("The network is not available.", TestGame.Field<string>(error, "message"));
+                Assert.Equal("The network is not available.", game.WaitForMessage<NetworkErrorScreen>());
             }
         }
     }

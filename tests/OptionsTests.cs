@@ -64,8 +64,7 @@ namespace CrossSums.Tests
                 Assert.False(game.AudioManager.GetCue("menu_select_8").IsPlaying);
 
                 game.Press(Keys.Escape);
-                MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("Save Changes?", TestGame.Field<string>(box, "message"));
+                Assert.Equal("Save Changes?", game.WaitForMessage<MessageBoxScreen>());
                 game.Press(Keys.Enter);
                 game.WaitFor<OptionsScreen>();
                 Assert.Equal("Off", game.PlayerOptions.Data.Music);

@@ -43,8 +43,7 @@ namespace CrossSums.Tests
                 game.Press(Keys.Escape);
                 game.WaitFor<PauseMenuScreen>();
                 game.Choose("Quit Game");
-                MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("Quit the Game?", TestGame.Field<string>(box, "message"));
+                Assert.Equal("Quit the Game?", game.WaitForMessage<MessageBoxScreen>());
                 game.Press(Keys.Escape);
                 game.WaitFor<PauseMenuScreen>();
 
@@ -108,14 +107,12 @@ namespace CrossSums.Tests
                 game.Choose("Continue Game");
                 game.WaitFor<MessageBoxScreen>();
                 game.Press(Keys.Enter);
-                MessageBoxScreen refusal = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("You have insufficient privileges to start this game session.", TestGame.Field<string>(refusal, "message"));
+                Assert.Equal("You have insufficient privileges to start this game session.", game.WaitForMessage<MessageBoxScreen>());
                 game.Press(Keys.Enter);
                 game.WaitFor<MainMenuScreen>();
 
                 game.Choose("Purchase");
-                refusal = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("You have insufficient privileges to start this game session.", TestGame.Field<string>(refusal, "message"));
+                Assert.Equal("You have insufficient privileges to start this game session.", game.WaitForMessage<MessageBoxScreen>());
             }
         }
 
@@ -145,8 +142,7 @@ namespace CrossSums.Tests
                     game.Press(Keys.Enter);
                     for (int digit = 0; digit < saved.Grid[first] - '0'; digit++)
                         game.Press(Keys.Up);
-                    MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                    Assert.Equal("Puzzle Completed!", TestGame.Field<string>(box, "message"));
+                    Assert.Equal("Puzzle Completed!", game.WaitForMessage<MessageBoxScreen>());
                 }
             }
             finally

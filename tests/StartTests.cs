@@ -47,8 +47,7 @@ namespace CrossSums.Tests
             {
                 game.WaitFor<StartScreen>();
                 game.Press(Keys.Escape);
-                MessageBoxScreen box = game.WaitFor<MessageBoxScreen>();
-                Assert.Equal("Exit the Sample?", TestGame.Field<string>(box, "message"));
+                Assert.Equal("Exit the Sample?", game.WaitForMessage<MessageBoxScreen>());
 
                 game.Press(Keys.Enter);
 

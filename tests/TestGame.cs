@@ -110,6 +110,12 @@ namespace CrossSums.Tests
             return (T)Top;
         }
 
+        /// <summary>Runs until a message box of the type is on top, and gives its message.</summary>
+        public string WaitForMessage<T>() where T : MessageBoxScreen
+        {
+            return Field<string>(WaitFor<T>(), "message");
+        }
+
         /// <summary>From the title screen to the main menu, as a player pressing Start.</summary>
         public MainMenuScreen ToMainMenu()
         {

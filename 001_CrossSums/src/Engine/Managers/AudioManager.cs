@@ -68,22 +68,24 @@ namespace Engine.Managers
         /// <summary>Loads the cue's sound, unless the cue has been added before.</summary>
         public void AddCue(string name)
         {
+            if (GetCue(name) != null)
+                return;
+
+            SoundEffect sound;
+            bool isMusic = true;
+            try
+            {
+                sound = Game.Content.Load<SoundEffect>("Audio/Music/" + name);
+            }
+            catch (ContentLoadException)
+            {
+                sound = Game.Content.Load<SoundEffect>("Audio/SFX/" + name);
+                isMusic = false;
+            }
             lock (cues)
             {
-                if (cues.ContainsKey(name))
-                    return;
-                SoundEffect sound;
-                bool isMusic = true;
-                try
-                {
-                    sound = Game.Content.Load<SoundEffect>("Audio/Music/" + name);
-                }
-                catch (ContentLoadException)
-                {
-                    sound = Game.Content.Load<SoundEffect>("Audio/SFX/" + name);
-                    isMusic = false;
-                }
-                cues.Add(name, new SoundCue(this, sound, isMusic));
+                if (!cues.ContainsKey(name))
+                    cues.Add(name, new SoundCue(this, sound, isMusic));
             }
         }
 

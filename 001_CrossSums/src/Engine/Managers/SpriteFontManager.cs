@@ -14,10 +14,16 @@ namespace Engine.Managers
         /// <summary>Loads the font asset under the name, unless the name is already taken.</summary>
         public void AddFont(string name, string asset)
         {
+            if (GetFont(name) != null)
+                return;
+
+            // Loaded outside the lock: off the main thread the load waits for the main thread,
+            // which may be reading fonts meanwhile.
+            SpriteFont font = Game.Content.Load<SpriteFont>(asset);
             lock (fonts)
             {
                 if (!fonts.ContainsKey(name))
-                    fonts.Add(name, Game.Content.Load<SpriteFont>(asset));
+                    fonts.Add(name, font);
             }
         }
 
