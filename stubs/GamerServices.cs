@@ -34,6 +34,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public PlayerIndex PlayerIndex { get; private set; }
         public GamerPresence Presence { get; private set; }
 
+        /// <summary>Raised when a profile signs out; the local profile here stays signed in.</summary>
         public static event EventHandler<SignedOutEventArgs> SignedOut;
     }
 
