@@ -163,10 +163,13 @@ namespace CrossSums.Tests
             throw new MissingFieldException(name);
         }
 
+        /// <summary>
+        /// Releases the keys but keeps the window and its device: disposing the platform quits SDL,
+        /// which now and then never returns under Xvfb. The next test's game opens its own window.
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
             Hold();
-            base.Dispose(disposing);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace CrossSums
         readonly List<GameScreen> screens = new List<GameScreen>();
         readonly List<GameScreen> screensToUpdate = new List<GameScreen>();
         readonly InputState input = new InputState();
-        bool isInitialized;
 
         public SpriteBatch SpriteBatch { get; private set; }
 
@@ -25,12 +24,6 @@ namespace CrossSums
         public SpriteFont Font { get; private set; }
 
         public ScreenManager(Game game) : base(game) { }
-
-        public override void Initialize()
-        {
-            base.Initialize();
-            isInitialized = true;
-        }
 
         protected override void LoadContent()
         {
@@ -98,7 +91,7 @@ namespace CrossSums
             screen.ScreenManager = this;
             screen.IsExiting = false;
 
-            if (isInitialized && SpriteBatch != null)
+            if (SpriteBatch != null)
                 LoadScreen(screen);
 
             screens.Add(screen);
@@ -113,7 +106,7 @@ namespace CrossSums
         /// <summary>Takes the screen away at once, without a transition.</summary>
         public void RemoveScreen(GameScreen screen)
         {
-            if (isInitialized)
+            if (SpriteBatch != null)
                 screen.UnloadContent();
 
             screens.Remove(screen);
