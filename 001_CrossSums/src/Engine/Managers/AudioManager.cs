@@ -116,7 +116,7 @@ namespace Engine.Managers
         public void EnableMusic()
         {
             musicEnabled = true;
-            foreach (SoundCue cue in Cues(true))
+            foreach (SoundCue cue in MusicCues())
                 cue.Resume();
         }
 
@@ -124,7 +124,7 @@ namespace Engine.Managers
         public void DisableMusic()
         {
             musicEnabled = false;
-            foreach (SoundCue cue in Cues(true))
+            foreach (SoundCue cue in MusicCues())
                 cue.Pause();
         }
 
@@ -140,10 +140,10 @@ namespace Engine.Managers
             sfxEnabled = false;
         }
 
-        private List<SoundCue> Cues(bool music)
+        private List<SoundCue> MusicCues()
         {
             lock (cues)
-                return new List<SoundCue>(cues.Values).FindAll(cue => cue.IsMusic == music);
+                return new List<SoundCue>(cues.Values).FindAll(cue => cue.IsMusic);
         }
     }
 }
