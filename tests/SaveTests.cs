@@ -28,6 +28,8 @@ namespace CrossSums.Tests
                 game.PlayerOptions.Data.BackgroundColorName = "Olive";
                 game.PlayerOptions.Data.BackgroundColor = Color.Olive;
                 game.PlayerOptions.Data.BackgroundTexture = "Halftone";
+                game.PlayerOptions.Data.IsMusicEnabled = false;
+                game.PlayerOptions.Data.IsSFXEnabled = false;
                 game.Exit();
                 game.FinishExit();
             }
@@ -45,6 +47,9 @@ namespace CrossSums.Tests
                 Assert.Equal(grid, game.SaveGame.Data.Grid);
                 Assert.Contains("2", grid);
                 Assert.Contains("Continue Game", TestGame.Entries(menu));
+                Assert.False(game.AudioManager.GetCue("Music Tracks").IsPlaying);
+                game.AudioManager.PlayCue("menu_select_8");
+                Assert.False(game.AudioManager.GetCue("menu_select_8").IsPlaying);
             }
         }
 

@@ -92,6 +92,12 @@ namespace CrossSums
                 ((CrossSumsGame)this.ScreenManager.Game).SaveGame == null || ((CrossSumsGame)this.ScreenManager.Game).SaveGame.Data == null)
                 System.Threading.Thread.Sleep(100);
 
+            // Apply the saved audio settings, as the audio screen does when they change
+            if (!((CrossSumsGame)this.ScreenManager.Game).PlayerOptions.Data.IsMusicEnabled)
+                AudioManager.DisableMusic();
+            if (!((CrossSumsGame)this.ScreenManager.Game).PlayerOptions.Data.IsSFXEnabled)
+                AudioManager.DisableSFX();
+
             this.IsDoneLoading = true;
         }
 
