@@ -89,6 +89,8 @@ namespace CrossSums.Tests
             Assert.False(File.Exists(main));
 
             save.Data.SolutionID = 8011;
+            save.Load(container, null);
+            Assert.Equal(8011, save.Data.SolutionID);
             save.Save(container, null);
             save.Save(container, null);
             Assert.Equal(1, saved);

@@ -116,8 +116,8 @@ namespace Storage {
                     }
                     Data = new T();
                 }
-            } else {
-                if (Data == null && log != null) {
+            } else if (Data == null) {
+                if (log != null) {
                     log.LogMessage("Creating new data for {0}", fullPath);
                 }
                 Data = new T();
