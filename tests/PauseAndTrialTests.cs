@@ -125,6 +125,14 @@ namespace CrossSums.Tests
                 using (TestGame game = new TestGame())
                 {
                     game.ToMainMenu();
+                    SaveAGame(game, 9999, new string('.', 25));
+                    game.Frame();
+                    game.Choose("Continue Game");
+                    Assert.Equal("An unexpected error has occurred.", game.WaitForMessage<NetworkErrorScreen>());
+                    game.Press(Keys.Enter);
+                    game.WaitFor<MainMenuScreen>();
+                    Assert.Equal(9999, game.SaveGame.Data.SolutionID);
+
                     SolutionCollection puzzles = (SolutionCollection)new System.Xml.Serialization.XmlSerializer(typeof(SolutionCollection))
                         .Deserialize(typeof(CrossSumsGame).Assembly.GetManifestResourceStream("CrossSums.Puzzles._5x5.26.xml"));
                     CrossSumsSolution saved = puzzles[1];

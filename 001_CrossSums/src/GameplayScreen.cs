@@ -57,6 +57,8 @@ namespace CrossSums
 		#region Initialization
 
 		private ThreadManager LoadThreadManager = new ThreadManager();
+		private int loadAttempts;
+		private Exception loadException;
 
 		/// <summary>
 		/// Constructor.
@@ -222,6 +224,20 @@ namespace CrossSums
 		{
 			base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
+			// The load failed: show the error once and go back to the main menu.
+			if (loadException != null)
+			{
+				if (!IsExiting)
+				{
+					NetworkSessionComponent.LeaveSessionWithoutConfirmation(ScreenManager, ControllingPlayer.Value, delegate()
+					{
+						LoadingScreen.Load(ScreenManager, true, ControllingPlayer, new BackgroundScreen(), new MainMenuScreen(NetworkSessionType.Local));
+					});
+					ScreenManager.AddScreen(new NetworkErrorScreen(loadException), ControllingPlayer);
+				}
+				return;
+			}
+
 			// Are we the active screen?
 			bool isActive = IsActive;
 
@@ -280,6 +296,9 @@ namespace CrossSums
 		{
 			if (input == null)
 				throw new ArgumentNullException("input");
+
+			if (loadException != null)  // Nothing loaded to play.
+				return;
 
 			// Loop as long as there are controllers to process.
 			if (networkSession != null)
@@ -464,6 +483,9 @@ namespace CrossSums
 		/// </summary>
 		public override void Draw(GameTime gameTime)
 		{
+			if (loadException != null)  // Nothing loaded to draw.
+				return;
+
 			Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
 			Vector2 _BlockDimensions = new Vector2(36 * 2, 36 * 2);
@@ -734,8 +756,13 @@ namespace CrossSums
 		/// <param name="itemsRemaining">Number of items remaining to process.</param>
 		private void LoadThreadManager_OnItemComplete(MethodContainer container, int itemsRemaining)
 		{
-			if (container.Exception != null)  // There was an exception while processing the method.
+			if (container.Exception != null && ++loadAttempts < 3)  // There was an exception while processing the method.
 				LoadContent();        // Try again.
+			else if (container.Exception != null)  // Every try failed: Update reports it and leaves the game.
+			{
+				loadException = container.Exception;
+				IsDoneLoading = true;
+			}
 		}
 
 		#region HoverMode
