@@ -81,6 +81,7 @@ namespace CrossSums.Tests
                 game.WaitFor<OptionsScreen>();
                 Assert.Equal("Off", game.PlayerOptions.Data.Music);
                 Assert.False(game.PlayerOptions.Data.IsMusicEnabled);
+                Assert.False(game.AudioManager.GetCue("Music Tracks").IsPlaying);
             }
         }
 

@@ -126,6 +126,14 @@ namespace CrossSums {
             ((CrossSumsGame)ScreenManager.Game).PlayerOptions.Data.IsMusicEnabled = tempMusicEnable;
             ((CrossSumsGame)ScreenManager.Game).PlayerOptions.Data.SFX = tempSFXEnableName;
             ((CrossSumsGame)ScreenManager.Game).PlayerOptions.Data.IsSFXEnabled = tempSFXEnable;
+            if (tempMusicEnable)
+                AudioManager.EnableMusic();
+            else
+                AudioManager.DisableMusic();
+            if (tempSFXEnable)
+                AudioManager.EnableSFX();
+            else
+                AudioManager.DisableSFX();
             base.OnCancel(e.PlayerIndex);
         }
 
