@@ -2,6 +2,7 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
 using Xunit;
 
 namespace CrossSums.Tests
@@ -37,6 +38,9 @@ namespace CrossSums.Tests
                 Assert.Equal("Red", game.PlayerOptions.Data.MenuTextColorName);
                 Assert.Equal(0, game.SaveGame.Data.SolutionID);
                 Assert.Equal(new[] { "Single Player", "Options", "Purchase", "Exit" }, TestGame.Entries(menu));
+
+                LoadingScreen.Load(game.ScreenManager, false, PlayerIndex.One, new BackgroundScreen(), null, new MainMenuScreen(NetworkSessionType.Local));
+                Assert.NotSame(menu, game.WaitFor<MainMenuScreen>());
             }
         }
 

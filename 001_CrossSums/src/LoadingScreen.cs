@@ -223,8 +223,10 @@ namespace CrossSums
                 // because that call may reach the manager.
                 for (int i = 0; i < screensToLoad.Count; i++)
                 {
-                    // Null entries are passed over and never given the manager or loaded.
-                    if (screensToLoad[i] != null)
+                    // Null entries are dropped, never given the manager or loaded.
+                    if (screensToLoad[i] == null)
+                        screensToLoad.RemoveAt(i);
+                    else
                     {
                         // Add the screen to the list of screens to load 
                         // on the next go round which will eventually be added 
