@@ -118,6 +118,12 @@ namespace CrossSums.Tests
                 Assert.Equal(chosen, game.PlayerOptions.Data.BackgroundColor);
                 string file = Path.Combine(game.SaveRoot, "Cross Sums Options", "PlayerOptions.xml");
                 game.RunUntil(() => File.Exists(file) && File.ReadAllText(file).Contains(game.PlayerOptions.Data.BackgroundColorName), "the options file");
+
+                game.PlayerOptions.Data.CellWarningColorName = "Gold";
+                game.PlayerOptions.Data.CellWarningColor = Color.Gold;
+                game.PlayerOptions.Data.RestoreColorDefaults();
+                Assert.Equal("Red", game.PlayerOptions.Data.CellWarningColorName);
+                Assert.Equal(Color.Red, game.PlayerOptions.Data.CellWarningColor);
             }
         }
 

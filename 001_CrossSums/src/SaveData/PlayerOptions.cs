@@ -469,6 +469,8 @@ namespace CrossSums.SaveData
             CellSelectionColorName = defaults.CellSelectionColorName;
             CellTextColor = defaults.CellTextColor;
             CellTextColorName = defaults.CellTextColorName;
+            CellWarningColor = defaults.CellWarningColor;
+            CellWarningColorName = defaults.CellWarningColorName;
             MenuSelectionColor = defaults.MenuSelectionColor;
             MenuSelectionColorName = defaults.MenuSelectionColorName;
             MenuTextColor = defaults.MenuTextColor;
