@@ -579,6 +579,8 @@ namespace CrossSums
 
         private void ConfirmSaveMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
         {
+            if (this.tempBackgroundTexture != PlayerOptions.BackgroundTexture)
+                TextureManager.RemoveTexture(PlayerOptions.BackgroundTexture);
             PlayerOptions.BackgroundTexture = this.tempBackgroundTexture;
             PlayerOptions.BackgroundColorName = this.tempBackgroundColorName;
             PlayerOptions.BackgroundColor = this.tempBackgroundColor;
@@ -608,6 +610,9 @@ namespace CrossSums
 
         private void ConfirmSaveMessageBoxCancelled(object sender, PlayerIndexEventArgs e)
         {
+            if (this.tempBackgroundTexture != PlayerOptions.BackgroundTexture)
+                TextureManager.RemoveTexture(this.tempBackgroundTexture);
+            this.tempBackgroundTexture = PlayerOptions.BackgroundTexture;
             base.OnCancel(e.PlayerIndex);
         }
 

@@ -140,7 +140,7 @@ namespace CrossSums
                 // Uses the same spacing as SpinnerEntry: label, 50 pixels, left glyph, 25 pixels,
                 // item, 25 pixels, right glyph.
                 Vector2 arrowXXOrigin = fontManager.GetFont("ControllerSpriteFont").MeasureString(ControllerFont.LeftShoulder) * arrowScale;
-                Vector2 arrowXXOriginRight = new Vector2(0.0f, arrowXXOrigin.Y / 2.0f);
+                Vector2 arrowXXOriginRight = new Vector2(0.0f, arrowXXOrigin.Y / arrowScale / 2.0f);
 
                 Vector2 arrowPositionXXLeft = new Vector2(position.X + textWidth.X + 50.0f, position.Y);
 

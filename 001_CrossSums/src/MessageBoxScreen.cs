@@ -67,6 +67,8 @@ namespace CrossSums
             if (includeUsageText)
             {
                 this.message = message;
+                aText = Resources.OK;
+                bText = Resources.Back;
             }
             else
             {

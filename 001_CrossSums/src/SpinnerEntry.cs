@@ -150,10 +150,10 @@ namespace CrossSums
                 
                 Vector2 textWidth = font.MeasureString(pretext + ": ");
 
-                // The glyph size is measured at the 0.75 arrow scale. Only its height feeds the
-                // origin, which centres the glyph vertically on the row.
+                // The glyph size is measured at the 0.75 arrow scale. The origin, in the glyph's own
+                // unscaled size, is half its height, which centres the glyph vertically on the row.
                 Vector2 arrowXXOrigin = fontManager.GetFont("ControllerSpriteFont").MeasureString(ControllerFont.LeftShoulder) * arrowScale;
-                Vector2 arrowXXOriginRight = new Vector2(0.0f, arrowXXOrigin.Y / 2.0f);
+                Vector2 arrowXXOriginRight = new Vector2(0.0f, arrowXXOrigin.Y / arrowScale / 2.0f);
 
                 // Layout from left to right: label, 50 pixels, left glyph, 25 pixels, value
                 // centred on its own midpoint, 25 pixels, right glyph.

@@ -12,11 +12,11 @@ namespace CrossSums.Comparers {
                 return -1;
             else {
                 if (x.QualityOfService.AverageRoundtripTime < y.QualityOfService.AverageRoundtripTime)
-                    return 1;
+                    return -1;
                 else if (x.QualityOfService.AverageRoundtripTime == y.QualityOfService.AverageRoundtripTime)
                     return 0;
                 else
-                    return -1;
+                    return 1;
 
             }
         }

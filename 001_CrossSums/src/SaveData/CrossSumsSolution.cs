@@ -112,7 +112,7 @@ namespace CrossSums.SaveData
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(Rating, ID, Width, Height);
         }
     }
 }

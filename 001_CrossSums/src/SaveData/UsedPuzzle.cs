@@ -81,7 +81,7 @@ namespace CrossSums.SaveData {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return HashCode.Combine(Rating, SolutionID, Width, Height);
         }
     }
 }
