@@ -756,12 +756,15 @@ namespace CrossSums
 		/// <param name="itemsRemaining">Number of items remaining to process.</param>
 		private void LoadThreadManager_OnItemComplete(MethodContainer container, int itemsRemaining)
 		{
-			if (container.Exception != null && ++loadAttempts < 3)  // There was an exception while processing the method.
-				LoadContent();        // Try again.
-			else if (container.Exception != null)  // Every try failed: Update reports it and leaves the game.
+			if (container.Exception != null)  // There was an exception while processing the method.
 			{
-				loadException = container.Exception;
-				IsDoneLoading = true;
+				if (++loadAttempts < 3)
+					LoadContent();        // Try again.
+				else  // Every try failed: Update reports it and leaves the game.
+				{
+					loadException = container.Exception;
+					IsDoneLoading = true;
+				}
 			}
 		}
 

@@ -53,8 +53,6 @@ namespace CrossSums
         /// </summary>
         public MessageBoxScreen(string message) : this(message, true) 
         {
-            aText = Resources.OK; 
-            bText = Resources.Back;
         }
 
 
