@@ -90,10 +90,10 @@ namespace CrossSums
 		public void SignedInGamer_SignedOut(object sender, SignedOutEventArgs e)
 		{
 			NetworkSessionComponent.LeaveSessionWithoutConfirmation(screenManager, e.Gamer.PlayerIndex,
-				(NetworkSessionComponent.LeaveDelegate)(() =>
+				() =>
 					{
 						LoadingScreen.Load(screenManager, true, null, new BackgroundScreen(), new StartScreen());
-					}));
+					});
 		}
 
 		/// <summary>

@@ -533,7 +533,7 @@ namespace CrossSums
 							if (msg.Index == i)
 							{
 								hasWarningMessage = true;
-								byte alpha = (byte)(255);
+								byte alpha = 255;
 
 								if (msg.Age < _WarningFadeInTime)
 									alpha = (byte)(255 * (msg.Age.TotalSeconds / _WarningFadeInTime.TotalSeconds));

@@ -211,17 +211,17 @@ namespace CrossSums
             // alpha, so the text fades with the screen.
             if (PlayerOptions != null)
             {
-                menuEntryColor = new Color((byte)PlayerOptions.MenuTextColor.R, 
-                                           (byte)PlayerOptions.MenuTextColor.G,
-                                           (byte)PlayerOptions.MenuTextColor.B,
+                menuEntryColor = new Color(PlayerOptions.MenuTextColor.R, 
+                                           PlayerOptions.MenuTextColor.G,
+                                           PlayerOptions.MenuTextColor.B,
                                            TransitionAlpha);
-                menuEntryHighlightColor = new Color((byte)PlayerOptions.MenuSelectionColor.R,
-                                                    (byte)PlayerOptions.MenuSelectionColor.G,
-                                                    (byte)PlayerOptions.MenuSelectionColor.B,
+                menuEntryHighlightColor = new Color(PlayerOptions.MenuSelectionColor.R,
+                                                    PlayerOptions.MenuSelectionColor.G,
+                                                    PlayerOptions.MenuSelectionColor.B,
                                                     TransitionAlpha);
-                menuTitleColor = new Color((byte)PlayerOptions.MenuTitleColor.R,
-                                           (byte)PlayerOptions.MenuTitleColor.G,
-                                           (byte)PlayerOptions.MenuTitleColor.B,
+                menuTitleColor = new Color(PlayerOptions.MenuTitleColor.R,
+                                           PlayerOptions.MenuTitleColor.G,
+                                           PlayerOptions.MenuTitleColor.B,
                                            TransitionAlpha);
                 // The background color goes only to the selected entry's Draw, while unselected
                 // entries get transparent black. Its alpha is half the transition alpha, so at a
@@ -235,17 +235,17 @@ namespace CrossSums
             {
                 // Just create a new player options
                 SaveData.PlayerOptions options = new SaveData.PlayerOptions();
-                menuEntryColor = new Color((byte)options.MenuTextColor.R,
-                                           (byte)options.MenuTextColor.G,
-                                           (byte)options.MenuTextColor.B,
+                menuEntryColor = new Color(options.MenuTextColor.R,
+                                           options.MenuTextColor.G,
+                                           options.MenuTextColor.B,
                                            TransitionAlpha);
-                menuEntryHighlightColor = new Color((byte)options.MenuSelectionColor.R,
-                                                    (byte)options.MenuSelectionColor.G,
-                                                    (byte)options.MenuSelectionColor.B,
+                menuEntryHighlightColor = new Color(options.MenuSelectionColor.R,
+                                                    options.MenuSelectionColor.G,
+                                                    options.MenuSelectionColor.B,
                                                     TransitionAlpha);
-                menuTitleColor = new Color((byte)options.MenuTitleColor.R,
-                                           (byte)options.MenuTitleColor.G,
-                                           (byte)options.MenuTitleColor.B,
+                menuTitleColor = new Color(options.MenuTitleColor.R,
+                                           options.MenuTitleColor.G,
+                                           options.MenuTitleColor.B,
                                            TransitionAlpha);
                 backgroundColor = new Color((byte)(options.BackgroundColor.R / 1),
                                             (byte)(options.BackgroundColor.G / 1),
