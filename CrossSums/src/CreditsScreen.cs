@@ -27,7 +27,6 @@ namespace CrossSums
             base.LoadContent();
 
             System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager("CrossSums.Credits", Assembly.GetExecutingAssembly());
-            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Resources.ResourceSet resourceSet = resourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, true, true);
             System.Collections.IDictionaryEnumerator id = resourceSet.GetEnumerator();
             List<string> keys = new List<string>();

@@ -118,8 +118,6 @@ namespace CrossSums
 				Thread.Sleep(100);
 			}
 
-			StorageDeviceManager deviceManager = (ScreenManager.Game as CrossSumsGame).DeviceManager;
-
 			// Get session properties
 			SessionProperties sessionProperties = new SessionProperties(ref networkSession);
 

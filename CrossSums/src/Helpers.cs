@@ -130,7 +130,6 @@ namespace CrossSums
         public static int[] GetHorizontal(int index, SaveData.CrossSumsSolution solution, SaveData.CrossSumsSave save)
         {
             var row = GetCellRow(index, solution);
-            var col = GetCellColumn(index, solution);
             var result = new List<int>();
 
             result.Add(index);
@@ -172,8 +171,6 @@ namespace CrossSums
 
         public static int[] GetVertical(int index, SaveData.CrossSumsSolution solution, SaveData.CrossSumsSave save)
         {
-            var row = GetCellRow(index, solution);
-            var col = GetCellColumn(index, solution);
             var result = new List<int>();
 
             result.Add(index);

@@ -193,9 +193,6 @@ namespace CrossSums
             // Grab the spritebatch
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             
-            // Make sure the menu font is available
-            SpriteFont pressStartFont = FontManager.GetFont("MenuFont");
-
             // Grab the viewport so we can control where the entries are drawn
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
