@@ -3,6 +3,6 @@ using System;
 namespace Storage {
     public interface ILog {
         void LogException(Exception e);
-        void LogMessage(string message, string m2);
+        void LogMessage(string message, string argument);
     }
 }
